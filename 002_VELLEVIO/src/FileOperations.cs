@@ -151,8 +151,6 @@ namespace VELLEVIO
                      }
                  if (cnt < SYSTEMBUFFER) break; //end of files
                  bytesRead = cnt;
-                 fs1.Seek(bytesRead, SeekOrigin.Current);
-                 fs2.Seek(bytesRead, SeekOrigin.Current);
             }
             // files are equal
             fs1.Close();
@@ -161,8 +159,9 @@ namespace VELLEVIO
         }
         
           /// <summary>
-          /// Returns true once searchLenght bytes in a row match searchText. The hit count carries
-          /// over from one chunk to the next, so a match may span a chunk boundary.
+          /// Returns true once searchLenght bytes in a row match searchText. A broken match is
+          /// tried again from its next byte, and a match cut by a chunk's end is read again at the
+          /// start of the next chunk, so a match may span a chunk boundary.
           /// </summary>
           public   bool FileContainsText(string fname, byte[] searchText, int searchLenght)
           {
@@ -184,7 +183,11 @@ namespace VELLEVIO
                                return true;
                            }
                        }
-                       else hit = 0;
+                       else
+                       {
+                           j -= hit;
+                           hit = 0;
+                       }
 
                    if (cnt < SYSTEMBUFFER) 
                    {
@@ -192,7 +195,8 @@ namespace VELLEVIO
                        return false;
                    } //end of files
                    bytesRead = cnt;
-                   fs1.Seek(bytesRead, SeekOrigin.Current);
+                   fs1.Seek(-hit, SeekOrigin.Current);
+                   hit = 0;
                }
             
           }
