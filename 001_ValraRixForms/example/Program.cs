@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Specialized;
 using System.Windows.Forms;
-using ValraRix.Forms;
 
 namespace ValraRix.Forms.Example
 {

@@ -134,7 +134,6 @@ namespace VELLEVIO
         public bool FilesEqual(string file1, string file2)
         {
             int cnt;
-            long bytesRead = 0;
             //Seeking at the beginig of the same fixed buffer length in two files at the same time 
             FileStream fs1 = new FileStream(file1, FileMode.Open, FileAccess.Read );
             FileStream fs2 = new FileStream(file2, FileMode.Open, FileAccess.Read);
@@ -150,7 +149,6 @@ namespace VELLEVIO
                            return false;
                      }
                  if (cnt < SYSTEMBUFFER) break; //end of files
-                 bytesRead = cnt;
             }
             // files are equal
             fs1.Close();
@@ -168,7 +166,6 @@ namespace VELLEVIO
                FileStream fs1 = new FileStream(fname, FileMode.Open, FileAccess.Read);
                byte[] b = new byte[SYSTEMBUFFER];
                int cnt;
-               long bytesRead = 0;
                int hit = 0;
                while (true)
                {
@@ -194,7 +191,6 @@ namespace VELLEVIO
                        fs1.Close();
                        return false;
                    } //end of files
-                   bytesRead = cnt;
                    fs1.Seek(-hit, SeekOrigin.Current);
                    hit = 0;
                }
