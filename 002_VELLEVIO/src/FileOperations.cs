@@ -135,25 +135,27 @@ namespace VELLEVIO
         {
             int cnt;
             //Seeking at the beginig of the same fixed buffer length in two files at the same time 
-            FileStream fs1 = new FileStream(file1, FileMode.Open, FileAccess.Read );
-            FileStream fs2 = new FileStream(file2, FileMode.Open, FileAccess.Read);
-           while (true)
-           {
-                  fs1.Read(b1, 0, SYSTEMBUFFER);
-                  cnt = fs2.Read(b2, 0, SYSTEMBUFFER);
-                for (int j = 0; j < cnt; j++)
-                     if (b1[j] != b2[j])
-                     {
-                           fs1.Close();
-                           fs2.Close();
-                           return false;
-                     }
-                 if (cnt < SYSTEMBUFFER) break; //end of files
+            using (FileStream fs1 = new FileStream(file1, FileMode.Open, FileAccess.Read ))
+            using (FileStream fs2 = new FileStream(file2, FileMode.Open, FileAccess.Read))
+            {
+               while (true)
+               {
+                      fs1.Read(b1, 0, SYSTEMBUFFER);
+                      cnt = fs2.Read(b2, 0, SYSTEMBUFFER);
+                    for (int j = 0; j < cnt; j++)
+                         if (b1[j] != b2[j])
+                         {
+                               fs1.Close();
+                               fs2.Close();
+                               return false;
+                         }
+                     if (cnt < SYSTEMBUFFER) break; //end of files
+                }
+                // files are equal
+                fs1.Close();
+                fs2.Close();
+                return true;
             }
-            // files are equal
-            fs1.Close();
-            fs2.Close();
-            return true;
         }
         
           /// <summary>
@@ -163,36 +165,38 @@ namespace VELLEVIO
           /// </summary>
           public   bool FileContainsText(string fname, byte[] searchText, int searchLenght)
           {
-               FileStream fs1 = new FileStream(fname, FileMode.Open, FileAccess.Read);
-               byte[] b = new byte[SYSTEMBUFFER];
-               int cnt;
-               int hit = 0;
-               while (true)
+               using (FileStream fs1 = new FileStream(fname, FileMode.Open, FileAccess.Read))
                {
-                   cnt = fs1.Read(b, 0, SYSTEMBUFFER);
-                   for (int j = 0; j < cnt; j++)
-                       if (b[j] == searchText[hit])
-                       {
-                           hit++;
-                           if (hit == searchLenght)
-                           {
-                               fs1.Close();
-                               return true;
-                           }
-                       }
-                       else
-                       {
-                           j -= hit;
-                           hit = 0;
-                       }
-
-                   if (cnt < SYSTEMBUFFER) 
+                   byte[] b = new byte[SYSTEMBUFFER];
+                   int cnt;
+                   int hit = 0;
+                   while (true)
                    {
-                       fs1.Close();
-                       return false;
-                   } //end of files
-                   fs1.Seek(-hit, SeekOrigin.Current);
-                   hit = 0;
+                       cnt = fs1.Read(b, 0, SYSTEMBUFFER);
+                       for (int j = 0; j < cnt; j++)
+                           if (b[j] == searchText[hit])
+                           {
+                               hit++;
+                               if (hit == searchLenght)
+                               {
+                                   fs1.Close();
+                                   return true;
+                               }
+                           }
+                           else
+                           {
+                               j -= hit;
+                               hit = 0;
+                           }
+
+                       if (cnt < SYSTEMBUFFER) 
+                       {
+                           fs1.Close();
+                           return false;
+                       } //end of files
+                       fs1.Seek(-hit, SeekOrigin.Current);
+                       hit = 0;
+                   }
                }
             
           }
