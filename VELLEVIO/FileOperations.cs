@@ -134,7 +134,7 @@ namespace VELLEVIO
         public bool FilesEqual(string file1, string file2)
         {
             int cnt;
-            //Seeking at the beginig of the same fixed buffer length in two files at the same time 
+            //Reading the same fixed buffer length from two files at the same time
             using (FileStream fs1 = new FileStream(file1, FileMode.Open, FileAccess.Read ))
             using (FileStream fs2 = new FileStream(file2, FileMode.Open, FileAccess.Read))
             {
