@@ -15,13 +15,13 @@ namespace ValraRix.Forms
         //вспом. строка разделитель между группами и расширениями в строковой коллекции
         private const string delimeter = "GroupDelimiter";
         //настройки, в них есть строковая коллекция групп расширений
-        private System.Collections.Specialized.StringCollection settingsStrCol;
-        //Два комбобокса, к которым привязываем коллекцию
-        private System.Windows.Forms.CheckedListBox itemscheckedListBox;
         /// <summary>
         /// Both binders may share one StringCollection; each Add or Clear here is seen by the
         /// other.
         /// </summary>
+        private System.Collections.Specialized.StringCollection settingsStrCol;
+        //Два комбобокса, к которым привязываем коллекцию
+        private System.Windows.Forms.CheckedListBox itemscheckedListBox;
         private System.Windows.Forms.CheckedListBox groupcheckedListBox;
 
         //список групп, заполняется при вызове ReadGroups
